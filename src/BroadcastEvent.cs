@@ -1,0 +1,4 @@
+using UnityEngine;
+
+
+public delegate void BroadcastCallBack(params object[] _objs);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum FileUIType
+{
+    SaveFile,
+    LoadFile,
+    LoadPng,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 开屏界面
+/// </summary>
+public class LaunchWindow : BaseWindowWrapper<LaunchWindow>
+{
+}

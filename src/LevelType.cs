@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum LevelType
+{
+    Normal,
+    Jigsaw,
+    Random,
+    Mod,
+    Challenge,
+}

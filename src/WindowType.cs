@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum WindowType
+{
+    Normal,
+    Modal,
+    Tips,
+    System,
+}
