@@ -46,6 +46,25 @@ public class BattleMgr : Singleton<BattleMgr>
     }
 
     /// <summary>
+    /// 读取编辑器保存的关卡（Mod）
+    /// </summary>
+    public void LoadModLevel()
+    {
+        modLevelList.Clear();
+        DirectoryInfo folder = new DirectoryInfo(Singleton<LocalAssetMgr>.Instance.EditorFilePath);
+        arrFileInfo = folder.Exists ? folder.GetFiles("*.txt") : new FileInfo[0];
+        for (int i = 0; i < arrFileInfo.Length; i++)
+        {
+            Singleton<LocalAssetMgr>.Instance.LoadFile(folder.FullName, Path.GetFileNameWithoutExtension(arrFileInfo[i].Name), OnLoadModLevel);
+        }
+    }
+
+    private void OnLoadModLevel(string str)
+    {
+        modLevelList.Add(Singleton<ToolMgr>.Instance.GetModLevel(str));
+    }
+
+    /// <summary>
     /// 开始战斗
     /// </summary>
     public void StartBattle(RefLevel _curLevel)

@@ -28,7 +28,7 @@ public class JigsawGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
         data = _refdata;
 
         int score = PlayerPrefs.GetInt(data.ID, 0);
-        puzzleState = score != 0 ? PuzzleState.Open : PuzzleState.Unknow;
+        puzzleState = score != 0 ? PuzzleState.Solve : PuzzleState.Unknow;
         imgSelect.gameObject.SetActive(false);
         imgUnknow.gameObject.SetActive(puzzleState == PuzzleState.Unknow);
         RefIcon.SetUISprite(imgUnknow, data.PuzzleList.Count == 0 ? "jigsawUnknowLock" : "jigsawUnknow");

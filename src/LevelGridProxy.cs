@@ -53,7 +53,7 @@ public class LevelGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExitH
             cvsChallenge.gameObject.SetActive(true);
             cvsNormal.gameObject.SetActive(false);
             int score = PlayerPrefs.GetInt(data.ID + "Score", 0);
-            puzzleState = score != 0 ? PuzzleState.Open : PuzzleState.Unknow;
+            puzzleState = score != 0 ? PuzzleState.Solve : PuzzleState.Unknow;
             Util.SetText(txtChallengeSize, data.Size.x + "x" + data.Size.y);
             txtScore.text = RefLanguage.GetValue("Score:") + (score == 0 ? "----" : score.ToString());//"分数:"
             txtRank.text = RefLanguage.GetValue("Rank:") + (score == 0 ? "----" : RefLanguage.GetValue("loading"));//"排名:"
@@ -64,7 +64,7 @@ public class LevelGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExitH
             cvsNormal.gameObject.SetActive(true);
             int score = PlayerPrefs.GetInt(data.ID, 0);
             float time = PlayerPrefs.GetFloat(data.ID + "time", 0);
-            puzzleState = score != 0 ? PuzzleState.Open : PuzzleState.Unknow;
+            puzzleState = score != 0 ? PuzzleState.Solve : PuzzleState.Unknow;
             Util.SetText(txtSize, data.Size.x + "x" + data.Size.y);
             starProxy.SetNum(score);
             Util.SetText(txtBestTime, Singleton<ToolMgr>.Instance.GetTimeDesc(time));

@@ -325,6 +325,8 @@ public class SelectLevelWindow : BaseWindowWrapper<SelectLevelWindow>
         switch (levelState)
         {
             case LevelType.Mod:
+                Singleton<BattleMgr>.Instance.LoadModLevel();
+                curLevelList = Singleton<BattleMgr>.Instance.modLevelList;
                 break;
             case LevelType.Normal:
                 curLevelList = RefLevel.GetTargetList(LevelType.Normal);
@@ -336,6 +338,7 @@ public class SelectLevelWindow : BaseWindowWrapper<SelectLevelWindow>
                 curLevelList = RefLevel.GetTargetList(LevelType.Jigsaw);
                 break;
             case LevelType.Random:
+                randomLevelList = Singleton<BattleMgr>.Instance.randomLevelList;
                 break;
         }
     }
