@@ -61,6 +61,26 @@ public class EditorTests
     }
 
     [Fact]
+    public void SavedLevelPlaysFromTheModList()
+    {
+        OpenEditor();
+        DrawTwoLines();
+        Game.Run("click DrawWindow/btncreat", "type DrawWindow/fileui/iptName ModLines", "click DrawWindow/fileui/btnSure", "wait 1", "click DrawWindow/btnback", "click MainWindow/btnMod");
+        int index = System.Array.FindIndex(BattleMgr.Instance.arrFileInfo, f => f.Name == "ModLines.txt");
+        Game.Run("click SelectLevelWindow/imgPuzzle/cvsPuzzle/puzzleGrid(Clone)[" + index + "]", "wait 0.6");
+        RefLevel level = BattleMgr.Instance.curLevel;
+        Assert.Equal(LevelType.Mod, level.LevelType);
+        Game.Solve(new List<List<IntXYZ>>
+        {
+            new List<IntXYZ> { new IntXYZ(0, 0, 0), new IntXYZ(1, 0, 0), new IntXYZ(2, 0, 0) },
+            new List<IntXYZ> { new IntXYZ(4, 4, 1), new IntXYZ(4, 3, 1), new IntXYZ(3, 3, 1) },
+        });
+        Game.Run("wait 1");
+        Assert.NotNull(Host.Find("BattleWindow/resultui"));
+        Assert.Equal(3, PlayerPrefs.GetInt(level.ID, 0));
+    }
+
+    [Fact]
     public void PngImportsToCellsAndColours()
     {
         OpenEditor();

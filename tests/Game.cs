@@ -89,7 +89,11 @@ public static class Game
     /// <summary>Drags every path whose ends are shown, again and again, until all are linked.</summary>
     public static void Solve(RefLevel level)
     {
-        List<List<IntXYZ>> paths = Paths(level).FindAll(p => p.Count > 1);
+        Solve(Paths(level).FindAll(p => p.Count > 1));
+    }
+
+    public static void Solve(List<List<IntXYZ>> paths)
+    {
         for (int pass = 0; pass < paths.Count; pass++)
             foreach (List<IntXYZ> path in paths)
                 if (!Linked(path)) Run(Drag(path).ToArray());

@@ -74,6 +74,14 @@ public class PlayTests
         Assert.Equal("random5", level.ID);
         Assert.True(level.DrawList.Count >= 20);
         Assert.Contains("Best Time:", Game.Text("BattleWindow/txtBestTime"));
+        Game.Solve(level);
+        Game.Run("wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt("random5playcount", 0));
+        Assert.True(PlayerPrefs.GetInt("random5besttime", 0) > 0);
+        string before = string.Join(";", level.DrawList.Select(c => c.x + "," + c.y));
+        Game.Run("click BattleWindow/resultui/btnReplay", "wait 0.1");
+        Assert.NotEqual(before, string.Join(";", level.DrawList.Select(c => c.x + "," + c.y)));
+        Assert.Null(Host.Find("BattleWindow/resultui"));
     }
 
     [Fact]
