@@ -37,7 +37,6 @@ namespace UnityEngine
         internal bool isAsset;
         bool m_active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool asset)
@@ -130,8 +129,9 @@ namespace UnityEngine
             foreach (Component c in components.Skip(1))
             {
                 Component nc = (Component)Activator.CreateInstance(c.GetType());
+                // Serialized values; references into the hierarchy are left for Awake to find again.
                 foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                    f.SetValue(nc, f.GetValue(c));
+                    if (!(f.GetValue(c) is Component || f.GetValue(c) is GameObject)) f.SetValue(nc, f.GetValue(c));
                 if (c is Behaviour b) ((Behaviour)nc).enabled = b.enabled;
                 copy.Add(nc);
             }
