@@ -71,9 +71,7 @@ namespace UnityEngine
         /// <summary>The first component that is a T; where there is none, the prefab's: a new T.</summary>
         public T GetComponent<T>()
         {
-            foreach (Component c in components)
-                if (c is T t) return t;
-            return (T)(object)AddComponent(typeof(T));
+            return (T)(object)GetComponentOfType(typeof(T));
         }
 
         public T[] GetComponents<T>()
