@@ -74,6 +74,8 @@ public class PlayTests
         Assert.Equal("random5", level.ID);
         Assert.True(level.DrawList.Count >= 20);
         Assert.Contains("Best Time:", Game.Text("BattleWindow/txtBestTime"));
+        // best time is kept in whole seconds: take at least one
+        Game.Run("wait 1.2");
         Game.Solve(level);
         Game.Run("wait 1");
         Assert.Equal(1, PlayerPrefs.GetInt("random5playcount", 0));
