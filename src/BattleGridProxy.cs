@@ -107,6 +107,7 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
     private Coroutine coSelectColor;
     private Coroutine coFace;
+    private Coroutine coShowNum;
 
     /// <summary>
     /// Set by SetNum and cleared by ShowNum or ClearData. While it is true, pointer events are
@@ -386,6 +387,8 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
         }
         else
         {
+            if (coSelectColor != null)
+            { StopCoroutine(coSelectColor); }
             Util.SetScale(maskSelectColor, 1f);
         }
     }
@@ -436,6 +439,8 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
         }
         else
         {
+            if (coFace != null)
+            { StopCoroutine(coFace); }
             maskFaceColor.localScale = new Vector3(1f, 1f, 1f);
         }
     }
@@ -495,6 +500,8 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
     public void SetNum(int _num)
     {
         hide = true;
+        if (coShowNum != null)
+        { SingletonMonoBehavior<CoDelegator>.Instance.StopCoroutine(coShowNum); }
 
         num = _num;
         imgColor.gameObject.SetActive(_num > 1);
@@ -526,7 +533,7 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
     {
         hide = false;
         txtNum.gameObject.SetActive(true);
-        CoDelegator.Coroutine(ShowAnim());
+        coShowNum = CoDelegator.Coroutine(ShowAnim());
     }
 
     /// <summary>

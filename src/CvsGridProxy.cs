@@ -316,9 +316,10 @@ public class CvsGridProxy : MonoBehaviour
 					curErrorTipTime = 0;//显示下错误提示
 					Debug.Log("none the same pos:" + curX+"/" + curY+"/" +lastPos.x+"/" + lastPos.y);
 				}
-				else
+				else if(CheckGrid(curX,curY))
 				{
-					CheckGrid(curX,curY);	
+					tryX = curX;
+					tryY = curY;
 				}
 
 

@@ -830,6 +830,10 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
 
     private void OnSldXChange(float value)
     {
+        if (this.saving)
+        {
+            return;
+        }
         int sizeX = Mathf.RoundToInt((5 + value * 20));
 
         this.SetSize(sizeX, this.curSizeY);
@@ -838,6 +842,10 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
 
     private void OnSldYChange(float value)
     {
+        if (this.saving)
+        {
+            return;
+        }
         int sizeY = Mathf.RoundToInt((5 + value * 20));
 
         this.SetSize(this.curSizeX, sizeY);

@@ -65,7 +65,10 @@ public class EditorTests
     {
         OpenEditor();
         DrawTwoLines();
-        Game.Run("click DrawWindow/btncreat", "type DrawWindow/fileui/iptName ModLines", "click DrawWindow/fileui/btnSure", "wait 1", "click DrawWindow/btnback", "click MainWindow/btnMod");
+        Game.Run("click DrawWindow/btncreat", "type DrawWindow/fileui/iptName ModLines", "click DrawWindow/fileui/btnSure", "wait 1", "click DrawWindow/btnback",
+            "click MainWindow/btnNormal", "click SelectLevelWindow/btnBack", "click MainWindow/btnMod");
+        // the Mod list is its own, not the Normal list seen before
+        Assert.Equal(16, RefLevel.GetTargetList(LevelType.Normal).Count);
         int index = System.Array.FindIndex(BattleMgr.Instance.arrFileInfo, f => f.Name == "ModLines.txt");
         Game.Run("click SelectLevelWindow/imgPuzzle/cvsPuzzle/puzzleGrid(Clone)[" + index + "]", "wait 0.6");
         RefLevel level = BattleMgr.Instance.curLevel;
