@@ -377,18 +377,16 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         maskSelectColor.gameObject.SetActive(true);
 
+        if (coSelectColor != null)
+        {
+            StopCoroutine(coSelectColor);
+        }
         if (showAnim)
         {
-            if (coSelectColor != null)
-            {
-                StopCoroutine(coSelectColor);
-            }
             coSelectColor = StartCoroutine(CoShowBgImage(true));
         }
         else
         {
-            if (coSelectColor != null)
-            { StopCoroutine(coSelectColor); }
             Util.SetScale(maskSelectColor, 1f);
         }
     }
@@ -431,16 +429,14 @@ public class BattleGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
     {
         goFace.gameObject.SetActive(true);
 
+        if (coFace != null)
+        { StopCoroutine(coFace); }
         if (showAnim)
         {
-            if (coFace != null)
-            { StopCoroutine(coFace); }
             coFace = StartCoroutine(CoShowFaceImage(true));
         }
         else
         {
-            if (coFace != null)
-            { StopCoroutine(coFace); }
             maskFaceColor.localScale = new Vector3(1f, 1f, 1f);
         }
     }
