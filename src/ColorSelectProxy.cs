@@ -26,11 +26,11 @@ public class ColorSelectProxy
         colorSelectList.Clear();
         // The loop counter becomes the slot index, so a click reports the colour's position in the
         // latest SetData list.
-        for (int eulaIdx = 0; eulaIdx < maxColor; ++eulaIdx)
+        for (int index = 0; index < maxColor; ++index)
         {
             GameObject colorGridObj = UnityEngine.Object.Instantiate(colorGridPrefab) as GameObject;
             colorGridObj.transform.SetParent(transform);
-            ColorSelectGrid colorGrid = new ColorSelectGrid(colorGridObj.transform, eulaIdx);
+            ColorSelectGrid colorGrid = new ColorSelectGrid(colorGridObj.transform, index);
             this.colorSelectList.Add(colorGrid);
         }
     }
