@@ -65,15 +65,13 @@ public class CreatRandomProxy
         arrGrid = new int[curSizeX][];
         gridList.Clear();
 
-        // The first index runs over Size.x and the second over Size.y. Each IntXY gets those two
-        // indices in that order.
-        for (int y = 0; y < curSizeX; y++)
+        for (int x = 0; x < curSizeX; x++)
         {
-            arrGrid[y] = new int[curSizeY];
-            for (int x = 0; x < curSizeY; x++)
+            arrGrid[x] = new int[curSizeY];
+            for (int y = 0; y < curSizeY; y++)
             {
-                arrGrid[y][x] = 1;
-                gridList.Add(new IntXY(y, x));
+                arrGrid[x][y] = 1;
+                gridList.Add(new IntXY(x, y));
             }
         }
 
