@@ -369,19 +369,19 @@ public class BattleWindow : BaseWindowWrapper<BattleWindow>
         txtAuthor.text = RefLanguage.GetValue("by") + "  " + (data.AuthorName.Equals("no one") ? RefLanguage.GetValue("no one") : data.AuthorName);
         Util.SetPosX(txtAuthor.transform, txtName.preferredWidth / 2 + txtAuthor.preferredWidth + 50);
         int starCount = 1;
-        bool ILT = false;
-        bool ILC = false;
+        bool inLimitTime = false;
+        bool inLimitCancel = false;
         if (useTime <= limitTime)
         {
             starCount++;
-            ILT = true;
+            inLimitTime = true;
         }
         if (useCancel <= limitCancel)
         {
             starCount++;
-            ILC = true;
+            inLimitCancel = true;
         }
-        starProxy.SetStar(true, ILT, ILC);
+        starProxy.SetStar(true, inLimitTime, inLimitCancel);
 
 
         if (data.LevelType == LevelType.Random)

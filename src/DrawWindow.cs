@@ -1054,14 +1054,14 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
         int sizeY = this.curSizeY;
         long id = TimeMgr.GetTimeStamp(false);
         string name = string.IsNullOrEmpty(this.iptName.text) ? "puzzle" : this.iptName.text;
-        string step = string.IsNullOrEmpty(this.iptAuthor.text) ? "no one" : this.iptAuthor.text;
+        string author = string.IsNullOrEmpty(this.iptAuthor.text) ? "no one" : this.iptAuthor.text;
         string str = string.Empty;
         //ID
         str += string.Format("{0}\t", id);
         //name
         str += string.Format("{0}\t", name);
-        //step
-        str += string.Format("{0}\t", step);
+        //author
+        str += string.Format("{0}\t", author);
 
         //长度宽度
         str += string.Format("{0};{1}\t", sizeX, sizeY);
@@ -1326,17 +1326,17 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
             }
 
             IntXYZ xyz = ToolMgr.GetXYZ(color);
-            bool flag = true;
+            bool isNewColor = true;
             for (int j = 0; j < xyzList.Count; j++)
             {
                 if (this.IsNear(xyz, xyzList[j]))
                 {
-                    flag = false;
+                    isNewColor = false;
                     this.arrGrid[x][y].SetColor(j, xyzList[j]);
                     break;
                 }
             }
-            if (flag)
+            if (isNewColor)
             {
                 if (xyzList.Count < maxColor)
                 {
