@@ -14,7 +14,7 @@ public class DrawGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     private void Awake()
     {
         cursorTextureList = new List<Texture2D>();
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < (int)EditorState.Max; i++)
         {
             cursorTextureList.Add(Resources.Load("Atlas/Cursor/"+(EditorState)i) as Texture2D);
         }

@@ -239,12 +239,12 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
         this.InitColor();
         this.CreatGrid();
 
-        this.texture = new Texture2D(25, 25);
+        this.texture = new Texture2D(MaxX, MaxY);
         this.texture.wrapMode = TextureWrapMode.Clamp;
         this.texture.filterMode = FilterMode.Point;
         this.riPreview.texture = this.texture;
 
-        this.arrayColor = new Color[25, 25];
+        this.arrayColor = new Color[MaxX, MaxY];
 
         this.defaultPreviewPosX = this.riPreview.rectTransform.localPosition.x;
         this.defaultPreviewPosY = this.riPreview.rectTransform.localPosition.y;
@@ -421,7 +421,7 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
             }
         }
 
-        this.SetSize(5, 5);
+        this.SetSize(MinX, MinY);
     }
 
     /// <summary>
@@ -431,8 +431,8 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
     /// <param name="_sizeY"></param>
     private void SetSize(int _sizeX, int _sizeY)
     {
-        this.curSizeX = Mathf.Clamp(_sizeX, 5, 25);
-        this.curSizeY = Mathf.Clamp(_sizeY, 5, 25);
+        this.curSizeX = Mathf.Clamp(_sizeX, MinX, MaxX);
+        this.curSizeY = Mathf.Clamp(_sizeY, MinY, MaxY);
 
         int max = Mathf.Max(this.curSizeX, this.curSizeY);
         float size = DefaultGridSize * max;
@@ -444,7 +444,7 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
 
         for (int x = 0; x < this.curSizeX; x++)
         {
-            for (int y = 0; y < 25; y++)
+            for (int y = 0; y < MaxY; y++)
             {
                 if (y < this.curSizeY)
                 {
@@ -457,9 +457,9 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
             }
         }
 
-        for (int x = this.curSizeX; x < 25; x++)
+        for (int x = this.curSizeX; x < MaxX; x++)
         {
-            for (int y = 0; y < 25; y++)
+            for (int y = 0; y < MaxY; y++)
             {
                 this.arrGrid[x][y].Show(false);
             }
@@ -754,9 +754,9 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
     {
         this.colorList[colorIndex] = color;
         this.colorSelectProxy.colorSelectList[colorIndex].SetColor(color);
-        for (int x = 0; x < 25; x++)
+        for (int x = 0; x < MaxX; x++)
         {
-            for (int y = 0; y < 25; y++)
+            for (int y = 0; y < MaxY; y++)
             {
                 GridProxy grid = this.arrGrid[x][y];
                 if (grid.colorIndex == colorIndex)
@@ -1302,8 +1302,8 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
     /// <param name="texture"></param>
     private void LoadPngCallBack(Texture2D texture)
     {
-        int width = Mathf.Clamp(texture.width, 5, 25); ;
-        int height = Mathf.Clamp(texture.height, 5, 25);
+        int width = Mathf.Clamp(texture.width, MinX, MaxX);
+        int height = Mathf.Clamp(texture.height, MinY, MaxY);
         Color[] colors = texture.GetPixels(0, 0, width, height);
         this.OnClearAll();
 
@@ -1364,9 +1364,9 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
 
     private void RefreshPreview()
     {
-        for (int x = 0; x < 25; x++)
+        for (int x = 0; x < MaxX; x++)
         {
-            for (int y = 0; y < 25; y++)
+            for (int y = 0; y < MaxY; y++)
             {
                 if (x < this.curSizeX && y < this.curSizeY)
                 {
@@ -1388,9 +1388,9 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
         }
 
         List<Color> curColorList = new List<Color>();
-        for (int y = 0; y < 25; y++)
+        for (int y = 0; y < MaxY; y++)
         {
-            for (int x = 0; x < 25; x++)
+            for (int x = 0; x < MaxX; x++)
             {
                 curColorList.Add(this.arrayColor[x, y]);
             }
@@ -1404,6 +1404,6 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
         Util.SetScale(this.riPreview.transform, scale);
         float resetX = Mathf.Max(0, this.curSizeY - this.curSizeX);
         float resetY = Mathf.Max(0, this.curSizeX - this.curSizeY);
-        this.riPreview.rectTransform.localPosition = new Vector3(this.defaultPreviewPosX + resetX / max / 2 * 230, defaultPreviewPosY + resetY / max / 2 * 230);
+        this.riPreview.rectTransform.localPosition = new Vector3(this.defaultPreviewPosX + resetX / max / 2 * PreviewSize, defaultPreviewPosY + resetY / max / 2 * PreviewSize);
     }
 }

@@ -95,7 +95,7 @@ public class SelectLevelWindow : BaseWindowWrapper<SelectLevelWindow>
         }
 
         randomProxyList.Clear();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < OnePageRandomNum; i++)
         {
             GameObject grid = GameObject.Instantiate(randomPrefab) as GameObject;
             grid.transform.SetParent(cvsRandom, false);
