@@ -28,7 +28,7 @@ public class ColorSelectProxy
         // latest SetData list.
         for (int index = 0; index < maxColor; ++index)
         {
-            GameObject colorGridObj = UnityEngine.Object.Instantiate(colorGridPrefab) as GameObject;
+            GameObject colorGridObj = UnityEngine.Object.Instantiate(colorGridPrefab);
             colorGridObj.transform.SetParent(transform);
             ColorSelectGrid colorGrid = new ColorSelectGrid(colorGridObj.transform, index);
             this.colorSelectList.Add(colorGrid);

@@ -259,15 +259,11 @@ public class CvsGridProxy : MonoBehaviour
 
 	void CreatGrid()
 	{
-		//save
-		int maxX = MaxX;
-		int maxY = MaxY;
-
-		arrGrid = new BattleGridProxy[maxX][];
-		for(int i=0; i<maxX;i++)
+		arrGrid = new BattleGridProxy[MaxX][];
+		for(int i=0; i<MaxX;i++)
 		{
-			arrGrid[i] = new BattleGridProxy[maxY];
-			for(int j=0; j<maxY;j++)
+			arrGrid[i] = new BattleGridProxy[MaxY];
+			for(int j=0; j<MaxY;j++)
 			{
 				CreatOne(i,j);
 			}
@@ -696,7 +692,6 @@ public class CvsGridProxy : MonoBehaviour
 			curColorIndex = arrGrid[x][y].colorIndex;
 			curlineKey = curKey;
 
-			int lineMaxNum = dicLine[curKey][0].num;
 			Singleton<ToolMgr>.Instance.PlayRandomDraw();
 			//显示线段数并位移到该位置
 			SetNumPos(dicLine[curlineKey].Count,arrGrid[x][y]);

@@ -400,9 +400,6 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
     /// </summary>
     private void CreatGrid()
     {
-        int MaxX = 25;
-        int MaxY = 25;
-
         this.arrGrid = new GridProxy[MaxX][];
         for (int x = 0; x < MaxX; x++)
         {
@@ -998,7 +995,7 @@ public class DrawWindow : BaseWindowWrapper<DrawWindow>
         int xMax = this.curSizeX;
         int yMax = this.curSizeY;
 
-        minEndNum = Mathf.Max(Mathf.RoundToInt((Mathf.Sqrt((float)(xMax * yMax)) / 25 * 6) + 2), 2);
+        minEndNum = Mathf.Max(Mathf.RoundToInt((Mathf.Sqrt(xMax * yMax) / 25 * 6) + 2), 2);
         maxEndNum = Mathf.Min((xMax + yMax) / 2 + 3, 12);
 
         // 孤独点 的第一轮

@@ -48,7 +48,7 @@ public class FileUIProxy : MonoBehaviour
 
         for (int i = fileProxyList.Count; i < files.Length; i++)
         {
-            GameObject grid = GameObject.Instantiate(filePrefab) as GameObject;
+            GameObject grid = GameObject.Instantiate(filePrefab);
             grid.transform.SetParent(cvsFile, false);
             fileProxyList.Add(Util.AddMissingComponent<FileGridProxy>(grid));
         }

@@ -37,7 +37,7 @@ public class JigsawGridProxy : MonoBehaviour, IPointerEnterHandler, IPointerExit
         Texture2D t2d = ToolMgr.GetTexture2D(data.ColorList, data.DrawList, data.Size.x, data.Size.y);
         ri.texture = t2d;
         float maxLen = Mathf.Max(data.Size.x, data.Size.y);
-        ri.rectTransform.sizeDelta = new Vector2((float)data.Size.x / maxLen * defaultRiSize, (float)data.Size.y / maxLen * defaultRiSize);
+        ri.rectTransform.sizeDelta = new Vector2(data.Size.x / maxLen * defaultRiSize, data.Size.y / maxLen * defaultRiSize);
     }
 
     public void ClearData()

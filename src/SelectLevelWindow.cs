@@ -79,7 +79,7 @@ public class SelectLevelWindow : BaseWindowWrapper<SelectLevelWindow>
         puzzleProxyList.Clear();
         for (int i = 0; i < OnePagePuzzleNum; i++)
         {
-            GameObject grid = GameObject.Instantiate(puzzlePrefab) as GameObject;
+            GameObject grid = GameObject.Instantiate(puzzlePrefab);
             grid.transform.SetParent(cvsPuzzle, false);
             LevelGridProxy proxy = Util.AddMissingComponent<LevelGridProxy>(grid);
             puzzleProxyList.Add(proxy);
@@ -88,7 +88,7 @@ public class SelectLevelWindow : BaseWindowWrapper<SelectLevelWindow>
         jigsawProxyList.Clear();
         for (int i = 0; i < OnePageJigsawNum; i++)
         {
-            GameObject grid = GameObject.Instantiate(jigsawPrefab) as GameObject;
+            GameObject grid = GameObject.Instantiate(jigsawPrefab);
             grid.transform.SetParent(cvsJigsaw, false);
             JigsawGridProxy proxy = Util.AddMissingComponent<JigsawGridProxy>(grid);
             jigsawProxyList.Add(proxy);
@@ -97,7 +97,7 @@ public class SelectLevelWindow : BaseWindowWrapper<SelectLevelWindow>
         randomProxyList.Clear();
         for (int i = 0; i < OnePageRandomNum; i++)
         {
-            GameObject grid = GameObject.Instantiate(randomPrefab) as GameObject;
+            GameObject grid = GameObject.Instantiate(randomPrefab);
             grid.transform.SetParent(cvsRandom, false);
             RandomGridProxy proxy = Util.AddMissingComponent<RandomGridProxy>(grid);
             randomProxyList.Add(proxy);
